@@ -57,11 +57,9 @@ namespace uGetAddressRegister {
 		private static string GET_ExeAddress() {
 			string Address;
 
-			// The EndsWith test is on the text only, so any folder whose name ends in "bin" is
-			// taken as the bin folder.
 			Address=Environment.CurrentDirectory;
 			//If Current directory is not bin (/path/to/uGet/) then we do know that,no longer needing to search !
-			if (! Address.EndsWith("bin")) {
+			if (Path.GetFileName(Address) != "bin") {
 				try {
 					while (! Directory.Exists(Address+@"\bin"))
 						Address=Address.Remove(Address.LastIndexOf(@"\"));
