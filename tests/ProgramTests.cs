@@ -42,19 +42,19 @@ public class ProgramTests {
 		Installed();
 		Assert.Contains("was set as Address to uGet.exe", Run(Register, folder));
 		Assert.Equal(Exe, Value(""));
-		Assert.Equal(Exe, Value("Path"));
+		Assert.Equal(Path.GetDirectoryName(Exe), Value("Path"));
 	}
 
 	[Theory]
-	[InlineData(false, "C://Program Files (x86)//GTK3-Runtime")]
-	[InlineData(true, "C://Program Files//GTK3-Runtime")]
+	[InlineData(false, "C:/Program Files (x86)/GTK3-Runtime")]
+	[InlineData(true, "C:/Program Files/GTK3-Runtime")]
 	public void RegisterAddsGtk3Runtime(bool both, string runtime) {
 		Installed();
 		Directory.CreateDirectory(Path.Combine(Install, @"C:\Program Files (x86)\GTK3-Runtime"));
 		if (both)
 			Directory.CreateDirectory(Path.Combine(Install, @"C:\Program Files\GTK3-Runtime"));
 		Run(Register);
-		Assert.Equal($"{Exe};{runtime}//bin;{runtime}//lib", Value("Path"));
+		Assert.Equal($"{Path.GetDirectoryName(Exe)};{runtime}/bin;{runtime}/lib", Value("Path"));
 	}
 
 	[Theory]

@@ -28,15 +28,15 @@ namespace uGetAddressRegister {
 				Registry.SetValue(Key,Name,Value,RegistryValueKind.String);
 
 				Name="Path";
+				Value=ExeAddress.Remove(ExeAddress.LastIndexOf(@"\"));
 				// The 64-bit Program Files is checked first; the x86 folder is used only when it
 				// is absent.
 				if (Directory.Exists(@"C:\Program Files\GTK3-Runtime")) {
-					Value=ExeAddress+@";C:\\Program Files\\GTK3-Runtime\\bin;C:\\Program Files\\GTK3-Runtime\\lib";
+					Value+=@";C:\Program Files\GTK3-Runtime\bin;C:\Program Files\GTK3-Runtime\lib";
 				} else if (Directory.Exists(@"C:\Program Files (x86)\GTK3-Runtime")) {
-					Value=ExeAddress+@";C:\\Program Files (x86)\\GTK3-Runtime\\bin;C:\\Program Files (x86)\\GTK3-Runtime\\lib";
+					Value+=@";C:\Program Files (x86)\GTK3-Runtime\bin;C:\Program Files (x86)\GTK3-Runtime\lib";
 				}
-				// If neither runtime folder exists, Value still holds ExeAddress, so Path is the
-				// executable path alone.
+				// If neither runtime folder exists, Path is the executable's folder alone.
 				Registry.SetValue(Key,Name,Value,RegistryValueKind.String);
 			} catch (UnauthorizedAccessException e) {
 				Console.WriteLine();
