@@ -6,8 +6,8 @@ using Xunit;
 
 public class ProgramTests {
 	static readonly string Root = Path.GetFullPath(Path.Combine(System.AppContext.BaseDirectory, "../../../.."));
-	static readonly string Register = Path.Combine(Root, "001_uGetAddressRegister/bin/Debug/net48/AutoRegister.exe");
-	static readonly string Remove = Path.Combine(Root, "002_uGetAddressRemove/bin/Debug/net48/uGetAddressRemove.exe");
+	static readonly string Register = Path.Combine(Root, "uGetAddressRegister/bin/Debug/net48/AutoRegister.exe");
+	static readonly string Remove = Path.Combine(Root, "uGetAddressRemove/bin/Debug/net48/uGetAddressRemove.exe");
 
 	readonly string Install = Directory.CreateTempSubdirectory().FullName;
 	readonly string Registry = Directory.CreateTempSubdirectory().FullName;
